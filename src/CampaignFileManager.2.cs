@@ -31,38 +31,38 @@ public partial class CampaignFileManager : Form
      * NEXT BUTTON
      *
      */
-    private void Event_RALNEVANNext(object source, EventArgs e)
+    private void Event_HVMNext(object source, EventArgs e)
     {
         string StrAddress;
         int iPadding;
         
         try{
-            if(CURRENT_RALNEVAN_PANEL == 3)
-                CURRENT_RALNEVAN_PANEL++;
+            if(CURRENT_HVM_PANEL == 3)
+                CURRENT_HVM_PANEL++;
             else
             {
                 PanelCampaignAdd.Visible = false;
-                PanelRALNEVANStep2.Visible = false;
-                PanelRALNEVANStep3.Visible = false;
+                PanelHVMStep2.Visible = false;
+                PanelHVMStep3.Visible = false;
 
-                BtnRALNEVANBack.Enabled = false;
-                BtnRALNEVANBack.Text = "Back";
-                BtnRALNEVANNext.Text = "Next";
-                CURRENT_RALNEVAN_PANEL++;
+                BtnHVMBack.Enabled = false;
+                BtnHVMBack.Text = "Back";
+                BtnHVMNext.Text = "Next";
+                CURRENT_HVM_PANEL++;
             }
 
 
-            if(CURRENT_RALNEVAN_PANEL == 1)
+            if(CURRENT_HVM_PANEL == 1)
             {
                 //Step 1: Add Campaign
                 PanelCampaignAdd.Visible = true;
             }
-            else if(CURRENT_RALNEVAN_PANEL == 2)
+            else if(CURRENT_HVM_PANEL == 2)
             {
                 //Step 2: Select Recipient/s 
-				PanelRALNEVANStep2.Visible = true;
+				PanelHVMStep2.Visible = true;
             }
-            else if(CURRENT_RALNEVAN_PANEL == 3)
+            else if(CURRENT_HVM_PANEL == 3)
             {
                 //Step 3: Send Campaign 
                 PDF_ADDRESS_COUNT = 0;
@@ -117,13 +117,13 @@ public partial class CampaignFileManager : Form
 
                                 TxtAddressMessage.Text = node["coverLetterText"].InnerText.Trim();
                                 
-                                BtnRALNEVANBack.Enabled = true;
-                                BtnRALNEVANNext.Text = "Send";
+                                BtnHVMBack.Enabled = true;
+                                BtnHVMNext.Text = "Send";
 
                                 TreeViewAddress.Enabled = false;
 
                                 ADDRESS_BOOK_STATUS_CLEAR();
-                                PanelRALNEVANStep3.Visible = true;                                
+                                PanelHVMStep3.Visible = true;                                
                                 break;
                             }
                         }
@@ -153,35 +153,35 @@ public partial class CampaignFileManager : Form
                     }
                     else
                     {
-                        CURRENT_RALNEVAN_PANEL = 2; 
-                        PanelRALNEVANStep2.Visible = true;
+                        CURRENT_HVM_PANEL = 2; 
+                        PanelHVMStep2.Visible = true;
                         ADDRESS_BOOK_STATUS_WRITE("Select Recipient/s.", Color.Red); 
                         STATUS_WRITE("", "");
                     }
                 }
                 else
                 {
-                    CURRENT_RALNEVAN_PANEL = 2; 
-                    PanelRALNEVANStep2.Visible = true;
+                    CURRENT_HVM_PANEL = 2; 
+                    PanelHVMStep2.Visible = true;
                     ADDRESS_BOOK_STATUS_WRITE("Select a Campaign from \"" + TreeViewAddressHD01_B + "\".", Color.Red); 
                     STATUS_WRITE("", "");
                 }
                 
             }
-            else if(CURRENT_RALNEVAN_PANEL == 4)
+            else if(CURRENT_HVM_PANEL == 4)
             { 
-                CURRENT_RALNEVAN_PANEL--;
+                CURRENT_HVM_PANEL--;
                 //Step 3: Send
                 try{
                     DialogResult dialogResult = MessageBox.Show("Proceed with Sending?", "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if(dialogResult == DialogResult.Yes)
                     {
-                        PDF_MAIL_ITEM_RECORD = LOCAL_OUTPUT_FOLDER + "\\mailItem." + CreateMailItem() + ".xml";
+                        PDF_MAIL_ITEM_RECORD = LOCAL_OUTPUT_FOLDER + "/mailItem." + CreateMailItem() + ".xml";
                         PDF_MAIL_ITEM_CURRENT_INDEX = 0;
 
-                        ProcessRALNEVANBack();
+                        ProcessHVMBack();
                         PanelSendMailItemLog.Visible = true;
-                        BtnRALNEVANNext.Enabled = false;
+                        BtnHVMNext.Enabled = false;
                         TreeViewAddress.Enabled = false;
 
                         
@@ -201,8 +201,8 @@ public partial class CampaignFileManager : Form
         }
         catch (Exception ex)
         {
-            CURRENT_RALNEVAN_PANEL = 2; 
-            PanelRALNEVANStep2.Visible = true;
+            CURRENT_HVM_PANEL = 2; 
+            PanelHVMStep2.Visible = true;
             ADDRESS_BOOK_STATUS_WRITE("Select a Campaign from \"" + TreeViewAddressHD01_B + "\".", Color.Red); 
             STATUS_WRITE("", "ERROR: " + ex.Message.ToString());
         }
@@ -212,12 +212,12 @@ public partial class CampaignFileManager : Form
     {   
         try{
             string MailItemName = CreateMailItem();
-            PDF_MAIL_ITEM_RECORD = LOCAL_OUTPUT_FOLDER + "\\mailItem." + MailItemName;
+            PDF_MAIL_ITEM_RECORD = LOCAL_OUTPUT_FOLDER + "/mailItem." + MailItemName;
 
             PdfSharp.Pdf.PdfDocument outputDocument = new PdfSharp.Pdf.PdfDocument();
             for(int FileIndex=1; FileIndex<=PDF_ADDRESS_COUNT; FileIndex++)
             {
-                PDF_ATTACHMENT_FILENAME    = LOCAL_OUTPUT_FOLDER + "\\mailItem." + MailItemName + "." + FileIndex + ".pdf";
+                PDF_ATTACHMENT_FILENAME    = LOCAL_OUTPUT_FOLDER + "/mailItem." + MailItemName + "." + FileIndex + ".pdf";
 
                 if(File.Exists(PDF_ATTACHMENT_FILENAME))
                 {
@@ -594,7 +594,7 @@ public partial class CampaignFileManager : Form
     private void RequestSuccess()
     {
    
-        TextWriter sw = new StreamWriter(LOCAL_OUTPUT_FOLDER + "\\server_result.xml");
+        TextWriter sw = new StreamWriter(LOCAL_OUTPUT_FOLDER + "/server_result.xml");
         sw.Write(XML_RESULT);
         sw.Close();    
 
@@ -703,16 +703,16 @@ public partial class CampaignFileManager : Form
      */
     private void ADDRESS_BOOK_STATUS_WRITE(string Line1, Color InputColor)
     {
-        PanelRALNEVANStep2Message.Visible            = true; 
-		LabelRALNEVANStep2Message.Text               = Line1;
-        LabelRALNEVANStep2Message.ForeColor          = InputColor;
+        PanelHVMStep2Message.Visible            = true; 
+		LabelHVMStep2Message.Text               = Line1;
+        LabelHVMStep2Message.ForeColor          = InputColor;
 	}
 
     private void ADDRESS_BOOK_STATUS_CLEAR()
     {
-        PanelRALNEVANStep2Message.Visible            = false; 
-		LabelRALNEVANStep2Message.Text               = "";
-        LabelRALNEVANStep2Message.ForeColor          = Color.Black;
+        PanelHVMStep2Message.Visible            = false; 
+		LabelHVMStep2Message.Text               = "";
+        LabelHVMStep2Message.ForeColor          = Color.Black;
 	}
 
     /*

@@ -3,7 +3,6 @@ using System.Drawing.Printing;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
-using HVMCommon;
 
 public partial class CampaignFileManager : System.Windows.Forms.Form
 {

@@ -8,14 +8,11 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Security.Cryptography;
-using PdfSharp.Xml;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Advanced;
 using PdfSharp.Pdf.IO;
 using PdfSharp.Drawing;
 using PdfSharp.Drawing.Layout;
-namespace WindowsApplication1
-{
     public partial class CampaignFileManager : Form
     {
         private void OK_FolderCreate()
@@ -392,7 +389,7 @@ namespace WindowsApplication1
             if (!XML_RESULT_ERROR)
             {
                 string FileName = Path.GetFileName(ObjObvibexFileAPI.GetFileName());
-                LATEST_DOWNLOAD_FILE = LOCAL_OUTPUT_FOLDER + "\\" + FileName;
+                LATEST_DOWNLOAD_FILE = LOCAL_OUTPUT_FOLDER + "/" + FileName;
                 if (Path.GetExtension(LATEST_DOWNLOAD_FILE).Equals("") || ObjMIMEAssistant.GetMIMEType(Path.GetExtension(LATEST_DOWNLOAD_FILE)).Equals("unknown/unknown"))
                 {
                     LATEST_DOWNLOAD_FILE = LATEST_DOWNLOAD_FILE + "." + ObjFILETypeAssistant.GetFileType(MIME_TYPE);
@@ -698,4 +695,3 @@ namespace WindowsApplication1
             }
         }
     }
-}

@@ -15,7 +15,6 @@ using PdfSharp.Pdf.IO;
 
 using Common;
 using Extras;
-using SharePDF;
 
 public partial class CampaignFileManager : Form 
 {
@@ -251,7 +250,7 @@ public partial class CampaignFileManager : Form
           PDF_EMAIL_ADDRESS = ObjDataRow["Email"].ToString();
           PDF_MOBILE_NO = ObjDataRow["Mobile No"].ToString();
           
-          PDF_LOCAL_FILENAME = LOCAL_OUTPUT_FOLDER+@"\mailItem."+MailItemID+"."+PDF_ADDRESS_COUNT.ToString()+".pdf";
+          PDF_LOCAL_FILENAME = LOCAL_OUTPUT_FOLDER+"/mailItem."+MailItemID+"."+PDF_ADDRESS_COUNT.ToString()+".pdf";
           PdfDocument ObjPdfDocument = new PdfDocument();
           
           if(CAMPAIGN_TYPE.Equals("LETTER")) 
@@ -350,7 +349,7 @@ public partial class CampaignFileManager : Form
     PDF_MAIL_ITEM += "<totalReady>"+PDF_MAIL_ITEM_READY_COUNT.ToString()+"</totalReady>";
     PDF_MAIL_ITEM += "<total>"+PDF_ADDRESS_COUNT.ToString()+"</total>";
     PDF_MAIL_ITEM += "</document>";
-    File.WriteAllText(LOCAL_OUTPUT_FOLDER+@"\mailItem."+MailItemID+".xml", PDF_MAIL_ITEM);
+    File.WriteAllText(LOCAL_OUTPUT_FOLDER+"/mailItem."+MailItemID+".xml", PDF_MAIL_ITEM);
    
     return MailItemID;
  }
@@ -391,9 +390,8 @@ public partial class CampaignFileManager : Form
           }
           MemoryStream NewLogoStream = new MemoryStream(NewLogoBytes);
           
-          System.Drawing.Image NewLogoImg = System.Drawing.Image.FromStream(NewLogoStream);
           
-          XImage ImgLogo = XImage.FromGdiPlusImage(NewLogoImg);
+          XImage ImgLogo = XImage.FromStream(NewLogoStream);
           gfx.DrawImage(ImgLogo, 30, 30);        
        }
 
@@ -484,7 +482,7 @@ public partial class CampaignFileManager : Form
         
        XTextFormatter tf = new XTextFormatter(gfx);
     
-       XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyle.Bold);
+       XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyleEx.Bold);
        XFont Text8_Arial10 = new XFont("Arial", 10);
        
        node_size_y = 20;
@@ -524,7 +522,7 @@ public partial class CampaignFileManager : Form
         
        XTextFormatter tf = new XTextFormatter(gfx);
     
-       XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyle.Bold);
+       XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyleEx.Bold);
        XFont Text8_Arial10 = new XFont("Arial", 10);
        
        node_size_y = 20;
