@@ -256,8 +256,8 @@ using PdfSharp.Drawing.Layout;
 
                 foreach (XmlNode nodeVal in NodeList)
                 {
-                    if (TreeViewFiles.InvokeRequired)
-                        TreeViewFiles.Invoke(new MethodInvoker(delegate { TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText); }));
+                    if (InvokeRequired)
+                        Invoke(new MethodInvoker(delegate { TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText); }));
                     else
                         TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText);
                     TreeNodeServer.Nodes[FOLDER_TREE_NODE_INDEX].ImageIndex = 1;
@@ -268,8 +268,8 @@ using PdfSharp.Drawing.Layout;
                 NodeList = ObjXmlDoc.SelectNodes("//userFolders/folder");
                 foreach (XmlNode nodeVal in NodeList)
                 {
-                    if (TreeViewFiles.InvokeRequired)
-                        TreeViewFiles.Invoke(new MethodInvoker(delegate { TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText); }));
+                    if (InvokeRequired)
+                        Invoke(new MethodInvoker(delegate { TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText); }));
                     else
                         TreeNodeServer.Nodes.Add(nodeVal["name"].InnerText);
                     TreeNodeServer.Nodes[FOLDER_TREE_NODE_INDEX].ImageIndex = 2;
@@ -278,7 +278,7 @@ using PdfSharp.Drawing.Layout;
                 }
 
                 ListBoxFolder.EndUpdate();
-                TreeNodeServer.Expand(); // Expand main node                
+                if (InvokeRequired) Invoke(new MethodInvoker(delegate { TreeNodeServer.Expand(); })); else TreeNodeServer.Expand(); // Expand main node                
                 CONNECT_TO_SERVER_OK = true;
                 CURRENT_COMMAND = "REFRESHING_FILE_LIST";
                 if (XML_RESULT_PRINT)
