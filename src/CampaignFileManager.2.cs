@@ -739,6 +739,7 @@ public partial class CampaignFileManager : Form
      */
     private void ClearDataGrid()
     {
+        if (InvokeRequired) { Invoke(new MethodInvoker(ClearDataGrid)); return; }
         NO_FILES_FOUND_ERROR = false;
         DataTableFiles.Clear();
         DataGridFiles.DataSource = null;

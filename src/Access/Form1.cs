@@ -17,6 +17,7 @@ using PdfSharp.Drawing.Layout;
     {
         private void OK_FolderCreate()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_FolderCreate)); return; }
             if (!XML_RESULT_ERROR)
             {
                 TreeNodeServer.Nodes.Clear();
@@ -39,6 +40,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_FolderDelete()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_FolderDelete)); return; }
             if (!XML_RESULT_ERROR)
             {
                 TreeNodeServer.Nodes.Clear();
@@ -66,6 +68,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_AddressBookAdd()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_AddressBookAdd)); return; }
             try
             {
                 if (!XML_RESULT_ERROR)
@@ -99,6 +102,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_AddressBookDelete()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_AddressBookDelete)); return; }
             if (!XML_RESULT_ERROR)
             {
                 DataGridViewAddressBook.Rows.RemoveAt(DataGridViewAddressBook.CurrentRow.Index);
@@ -161,6 +165,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_AddressBookGetData()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_AddressBookGetData)); return; }
             try
             {
                 int INDEX = 0;
@@ -292,6 +297,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_GetFileList_Files()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_GetFileList_Files)); return; }
             if ((!XML_RESULT_ERROR) && (!NO_FILES_FOUND_ERROR))
             {
                 RECORD_COUNT = 0;
@@ -386,6 +392,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_GetFile()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_GetFile)); return; }
             if (!XML_RESULT_ERROR)
             {
                 string FileName = Path.GetFileName(ObjObvibexFileAPI.GetFileName());
@@ -471,6 +478,7 @@ using PdfSharp.Drawing.Layout;
         }
         private void OK_DeleteFile()
         {
+            if (InvokeRequired) { Invoke(new MethodInvoker(OK_DeleteFile)); return; }
             if (!XML_RESULT_ERROR)
             {
                 DataGridFiles.Rows.RemoveAt(DataGridFiles.CurrentRow.Index);

@@ -824,6 +824,7 @@ public partial class CampaignFileManager:Form
 				   }
 				catch(Exception eX) 
 				   { 
+				   fileOK = false;
 				   STATUS_WRITE("", "ERROR: Please select a local file. File Name is invalid." + eX.Message.ToString()); 
 				   }
 

@@ -259,6 +259,7 @@ namespace MailServiceStub
             return Doc.OuterXml;
         }
 
+        // the contact's email comes as contact_email, since email names the account
         private string AddressBookAdd(NameValueCollection Form, XmlDocument State)
         {
             XmlNode Entry;
@@ -275,7 +276,7 @@ namespace MailServiceStub
             foreach (string Field in new[] { "name", "addressLine1", "addressLine2", "townCity", "state", "postcode", "country", "email", "mobileNo" })
             {
                 if (Entry[Field] == null) Add(Entry, Field, "");
-                Entry[Field].InnerText = Form[Field] ?? "";
+                Entry[Field].InnerText = Form[Field == "email" ? "contact_email" : Field] ?? "";
             }
             return AddressBookGet(State, 0, int.MaxValue);
         }

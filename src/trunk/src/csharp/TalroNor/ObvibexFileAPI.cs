@@ -73,7 +73,7 @@ namespace TalroNor
             String Postcode, String Country, String Email, String MobileNo)
         {
             Execute("address_book_add", "id", Index, "name", Name, "addressLine1", AddressLine1, "addressLine2", AddressLine2, "townCity", TownCity,
-                "state", State, "postcode", Postcode, "country", Country, "email", Email, "mobileNo", MobileNo);
+                "state", State, "postcode", Postcode, "country", Country, "contact_email", Email, "mobileNo", MobileNo);
         }
 
         // Posts the credentials, the function and its fields (name, value, name, value ...) as ObvibexMailItem.Send does
