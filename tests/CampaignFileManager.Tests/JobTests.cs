@@ -55,6 +55,7 @@ public class JobTests
             Driver.Restart();
             Driver.Call("Event_SignInUsingPwd");
             Assert.True(Driver.Control<Label>("LblLogInWithKey").Visible);
+            Assert.Same(Driver.Control<Panel>("PanelSettings"), Driver.Control<Label>("LblLogInWithKey").Parent);
             Driver.Call("Event_SignInUsingKey");
             Driver.Control<TextBox>("TxtUserKey").Text = "KEY-1001-7F3A";
             Driver.Call("Event_SaveSettings");
@@ -320,16 +321,22 @@ public class JobTests
         Driver.Call("Event_AddressBookSelectAll");
     }
 
+    // Signed in, a letter campaign and the two contacts ticked, Next: the Review
+    public static void OpenReview(ProgramDriver Driver, string Text)
+    {
+        Driver.StartSignedIn();
+        AddCampaign(Driver, "Letters", "LETTER", "", Text);
+        LoadContacts(Driver);
+        Driver.Control<TreeView>("TreeViewAddress").SelectedNode = Driver.Node("TreeViewAddress", "Letters");
+        Driver.Call("Event_HVMNext");
+    }
+
     [Fact]
     public void Job13_ReviewAndPreviewCampaign()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
-            Driver.StartSignedIn();
-            AddCampaign(Driver, "Letters", "LETTER", "", "Dear <CUSTOMER_NAME>, <CURRENT_DATE>");
-            LoadContacts(Driver);
-            Driver.Control<TreeView>("TreeViewAddress").SelectedNode = Driver.Node("TreeViewAddress", "Letters");
-            Driver.Call("Event_HVMNext");
+            OpenReview(Driver, "Dear <CUSTOMER_NAME>, <CURRENT_DATE>");
             Assert.Equal("Campaign Name: Letters [ LETTER ]", Driver.Control<ListBox>("ListBoxRecipientOptions").Items[0]);
             Assert.Equal("2. John Smith [ 1 Main St  Springfield IL 62701 (us) ]", Driver.Control<ListBox>("ListBoxRecipientAddresses").Items[1]);
             Assert.Equal("Dear <CUSTOMER_NAME>, <CURRENT_DATE>", Driver.Text("TxtAddressMessage"));
@@ -345,11 +352,7 @@ public class JobTests
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
-            Driver.StartSignedIn();
-            AddCampaign(Driver, "Letters", "LETTER", "", "Dear <CUSTOMER_NAME>");
-            LoadContacts(Driver);
-            Driver.Control<TreeView>("TreeViewAddress").SelectedNode = Driver.Node("TreeViewAddress", "Letters");
-            Driver.Call("Event_HVMNext");
+            OpenReview(Driver, "Dear <CUSTOMER_NAME>");
             Driver.Call("Event_HVMNext");
             Driver.Wait();
             Assert.True(Driver.SawDialog("Proceed with Sending?"));
