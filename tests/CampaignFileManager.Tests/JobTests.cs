@@ -163,12 +163,12 @@ public class JobTests
             Driver.StartSignedIn();
             Driver.OpenFolder("home");
             Driver.SelectRow("DataGridFiles", 0);
-            Driver.Answers["File Editor"] = Editor =>
+            Driver.Answer("File Editor", Editor =>
             {
                 System.Threading.Thread.Sleep(1500);
                 Editor.Controls.OfType<TextBox>().Single().Text = "buy bread";
                 Editor.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-            };
+            });
             Driver.Call("Event_EditFile");
             Driver.Wait();
             Driver.Pump(500);
@@ -397,14 +397,14 @@ public class JobTests
             string[] Tabs = null;
             Driver.Start();
             Driver.ChooseFile("Please select your Logo", Logo);
-            Driver.Answers["About"] = About =>
+            Driver.Answer("About", About =>
             {
                 TabControl AboutTabs = About.Controls.OfType<TabControl>().Single();
                 Tabs = AboutTabs.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
                 AboutTabs.SelectedIndex = 3;
                 AboutTabs.TabPages[3].Controls[0].Controls.OfType<Button>().Single().PerformClick();
                 About.DialogResult = DialogResult.OK;
-            };
+            });
             Driver.Call("Event_MenuAboutThisApp");
             Assert.Equal(new[] { "About", "Letter Mailing Costs and Delivery Times", "Email and SMS", "Branding" }, Tabs);
             Assert.True(Driver.SawDialog("You will need to restart this Program"));

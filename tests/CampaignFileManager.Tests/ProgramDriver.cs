@@ -25,7 +25,7 @@ public class ProgramDriver : IDisposable
     public readonly string DataFolder = NewFolder();
     public readonly int Port = FreePort();
     public readonly List<string> Dialogs = new List<string>();
-    public readonly Dictionary<string, Action<Form>> Answers = new Dictionary<string, Action<Form>>();
+    readonly Dictionary<string, Action<Form>> Answers = new Dictionary<string, Action<Form>>();
     static readonly List<Exception> WindowErrors = new List<Exception>();
     public CampaignFileManager Form;
     MailService Service;
@@ -49,7 +49,7 @@ public class ProgramDriver : IDisposable
         Watcher.Start();
     }
 
-    public static string NewFolder()
+    static string NewFolder()
     {
         string Folder = Path.Combine(Path.GetTempPath(), "cfm-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Folder);
@@ -81,9 +81,9 @@ public class ProgramDriver : IDisposable
         Start();
     }
 
-    public void Close(DialogResult Answer)
+    public void Close(DialogResult Result)
     {
-        Answers["Confirm Exit"] = f => f.DialogResult = Answer;
+        Answer("Confirm Exit", f => f.DialogResult = Result);
         Form.Close();
         Pump(200);
     }
@@ -121,10 +121,16 @@ public class ProgramDriver : IDisposable
         }
     }
 
+    // The dialog captioned Caption, or one whose caption starts with it, is answered by Reply (the watcher reads these)
+    public void Answer(string Caption, Action<Form> Reply)
+    {
+        lock (Answers) Answers[Caption] = Reply;
+    }
+
     // Answers the file dialog captioned Caption by typing Path as the file name and clicking Open
     public void ChooseFile(string Caption, string Path)
     {
-        Answers[Caption] = Dialog =>
+        Answer(Caption, Dialog =>
         {
             ComboBox FileName = null;
             Button Open = null;
@@ -135,7 +141,7 @@ public class ProgramDriver : IDisposable
             }
             FileName.Text = Path;
             Open.PerformClick();
-        };
+        });
     }
 
     public bool SawDialog(string Text)

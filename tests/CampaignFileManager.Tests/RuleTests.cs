@@ -182,7 +182,7 @@ public class RuleTests
             Driver.Wait();
             Assert.Equal("Cannot perform an Edit on File Type: image/png", Driver.Status2);
 
-            Driver.Answers["File Editor"] = Editor => Editor.Controls.OfType<Button>().Single(b => b.Text == "Close").PerformClick();
+            Driver.Answer("File Editor", Editor => Editor.Controls.OfType<Button>().Single(b => b.Text == "Close").PerformClick());
             Driver.SelectRow("DataGridFiles", 1);
             Driver.Call("Event_EditFile");
             Driver.Wait();
