@@ -89,9 +89,9 @@ public partial class CampaignFileManager : Form
                         XmlNodeList nodeListCampaignData = ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
                         foreach (XmlNode node in nodeListCampaignData) 
                         {
-                            if(TreeViewAddress.SelectedNode.ToString().IndexOf(node["name"].InnerText.Trim()) > -1)
+                            if(TreeViewAddress.SelectedNode.Text.Equals(node["name"].InnerText.Trim()))
                             {
-                                SELECTED_CAMPAIGN       = TreeViewAddress.SelectedNode.ToString();
+                                SELECTED_CAMPAIGN       = TreeViewAddress.SelectedNode.Text;
                                 PDF_FULL_COLOR_PRINT    = node["fullCollor"].InnerText.Trim();
                                 CAMPAIGN_TYPE           = node["type"].InnerText.Trim();
 
@@ -340,7 +340,7 @@ public partial class CampaignFileManager : Form
     public bool IsValidEmail(string emailaddress)
     {
         string ls_email = emailaddress;
-        Regex re = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex re = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match ma_email = re.Match(ls_email);
 
         if (ma_email.Success)
@@ -695,7 +695,7 @@ public partial class CampaignFileManager : Form
      
     public string StripNonValidXMLCharacters(string textIn) 
     {
-        return Regex.Replace(textIn, @"[^\u0000-\u007F]", string.Empty);  
+        return System.Security.SecurityElement.Escape(Regex.Replace(textIn, @"[^\u0000-\u007F]", string.Empty));  
     }
 
     /*

@@ -70,7 +70,7 @@ public partial class CampaignFileManager : Form
           else if(ParentNode.IndexOf(TreeViewAddressHD01_B) > -1) 
           {  XmlNodeList NodeList = (XmlNodeList)ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
              foreach(XmlNode Node1 in NodeList) 
-             {  if(TreeViewAddress.SelectedNode.ToString().IndexOf(Node1["name"].InnerText.Trim()) > -1) 
+             {  if(TreeViewAddress.SelectedNode.Text.Equals(Node1["name"].InnerText.Trim())) 
                 {  TxtAddressMessage.Text = Node1["coverLetterText"].InnerText.Trim();
                  
                    CAMPAIGN_EDIT_MODE = true;
@@ -205,7 +205,7 @@ public partial class CampaignFileManager : Form
 	
     XmlNodeList NodeList = (XmlNodeList)ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
     foreach(XmlNode Node1 in NodeList) 
-    {  if(SELECTED_CAMPAIGN.IndexOf(Node1["name"].InnerText.Trim()) > -1) 
+    {  if(SELECTED_CAMPAIGN.Equals(Node1["name"].InnerText.Trim())) 
        {  PDF_LOGO_FILENAME = Node1["logo"].InnerText.Trim();
           PDF_ATTACHMENT_FILENAME = Node1["attachment"].InnerText.Trim();
           PDF_FULL_COLOR_PRINT = Node1["fullCollor"].InnerText.Trim();
@@ -296,7 +296,7 @@ public partial class CampaignFileManager : Form
                 {  if(PDF_LOGO_FILENAME.Length > 78) 
                    {  PDF_LOGO_FILENAME = PDF_LOGO_FILENAME.Substring(0, 78);
                    }
-                   PDF_MAIL_ITEM += "<subject>"+PDF_LOGO_FILENAME+"</subject>";
+                   PDF_MAIL_ITEM += "<subject>"+System.Security.SecurityElement.Escape(PDF_LOGO_FILENAME)+"</subject>";
                 }
                 else 
                 {  PDF_MAIL_ITEM += "<subject>(no subject)</subject>";

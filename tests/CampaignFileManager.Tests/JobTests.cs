@@ -220,7 +220,7 @@ public class JobTests
     }
 
     // Campaigns tab, double-click "Create Campaign", fill in and Save
-    public static void AddCampaign(ProgramDriver Driver, string Name, string Type, string Logo, string Text)
+    public static void AddCampaign(ProgramDriver Driver, string Name, string Type, string Logo, string Text, bool FullColor = false)
     {
         Driver.ShowTab("Campaigns");
         Driver.DoubleClickNode("TreeViewAddress", "Create Campaign", "TreeViewAddressDoubleClick");
@@ -229,6 +229,7 @@ public class JobTests
         Driver.Call("CmbCampaignType_SelectedIndexChanged");
         Driver.Control<TextBox>("TxtCampaignLogo").Text = Logo;
         Driver.Control<TextBox>("TxtCampaignCoverLetterText").Text = Text;
+        Driver.Control<CheckBox>("CheckBoxCampaignFullColor").Checked = FullColor;
         Driver.Call("Event_AddressBookCamapignAdd");
     }
 
@@ -258,6 +259,12 @@ public class JobTests
             Saved.Load(Settings);
             Assert.Empty(Saved.SelectNodes("//campaignProfile"));
             Assert.Null(Driver.Node("TreeViewAddress", "Spring Sale"));
+
+            // a name that holds an earlier campaign's name opens its own profile
+            AddCampaign(Driver, "Spring", "SMS", "", "Hi");
+            AddCampaign(Driver, "Spring Sale", "EMAIL", "Spring offers", "Dear <CUSTOMER_NAME>");
+            Driver.DoubleClickNode("TreeViewAddress", "Spring Sale", "TreeViewAddressDoubleClick");
+            Assert.Equal("Spring offers", Driver.Text("TxtCampaignLogo"));
         }
     }
 
@@ -292,9 +299,11 @@ public class JobTests
             Driver.SelectRow("DataGridViewAddressBook", 0);
             Driver.Call("Event_AddressBookShowEdit");
             Driver.Control<TextBox>("TxtAddressBookAddrTownCity").Text = "melbourne";
+            Driver.Control<TextBox>("TxtAddressBookEmail").Text = "jane@mail.example";
             Driver.Call("Event_AddressBookAddSave");
             Driver.Wait();
             Assert.Equal(new[] { "Melbourne" }, Driver.Column("DataGridViewAddressBook", "Town / City"));
+            Assert.Equal("jane@mail.example", Driver.State().SelectSingleNode("//addressBook/address/email").InnerText);
             Assert.Single(Driver.State().SelectNodes("//addressBook/address"));
 
             Driver.Call("Event_AddressBookSelectAll");
@@ -321,10 +330,11 @@ public class JobTests
         Driver.Call("Event_AddressBookSelectAll");
     }
 
-    // Signed in, a letter campaign and the two contacts ticked, Next: the Review
+    // Signed in, a letter campaign (after a color one whose name it holds) and the two contacts ticked, Next: the Review
     public static void OpenReview(ProgramDriver Driver, string Text)
     {
         Driver.StartSignedIn();
+        AddCampaign(Driver, "Letter", "LETTER", "", Text, true);
         AddCampaign(Driver, "Letters", "LETTER", "", Text);
         LoadContacts(Driver);
         Driver.Control<TreeView>("TreeViewAddress").SelectedNode = Driver.Node("TreeViewAddress", "Letters");

@@ -217,7 +217,7 @@ public class RuleTests
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
-            Driver.Api().AddressBookAdd("", "test person", "1 main st", "", "perth", "wa", "6000", "au", "", "0412345678");
+            Driver.Api().AddressBookAdd("", "test person & co", "1 main st", "", "perth", "wa", "6000", "au", "", "0412345678");
             Driver.Api().AddressBookAdd("", "no phone", "", "", "", "", "", "us", "nophone@example.com", "");
             Driver.StartSignedIn();
             Driver.ShowTab("Campaigns");
@@ -236,6 +236,7 @@ public class RuleTests
             XmlDocument Letter = Create("LETTER");
             Assert.Equal(new[] { "READY_FOR_SENDING", "MISSING_ADDRESS_DETAILS" }, Letter.SelectNodes("//mailItem/status").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("True", Letter.SelectSingleNode("//mailItem/testingMode").InnerText);
+            Assert.Equal("Test Person & Co", Letter.SelectSingleNode("//mailItem/name").InnerText);
             XmlDocument Sms = Create("SMS");
             Assert.Equal(new[] { "READY_FOR_SENDING", "MISSING_PHONE_NO" }, Sms.SelectNodes("//mailItem/status").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("61412345678", Sms.SelectSingleNode("//mailItem/mobile").InnerText);
@@ -255,6 +256,8 @@ public class RuleTests
             Assert.Equal("SMSAPI" + new string('x', 160), Sent["sms_msg"].InnerText);
             Assert.Equal("nophone@example.com", Driver.State().SelectSingleNode("//outbox/email/ToEmail").InnerText);
             Assert.Equal("[ From: user@mail.example ] (no subject)", Driver.State().SelectSingleNode("//outbox/email/EmailSubject").InnerText);
+            Driver.Set("PDF_LOGO_FILENAME", "News & tips");
+            Assert.Equal("News & tips", Create("EMAIL").SelectSingleNode("//mailItem/subject").InnerText);
         }
     }
 
