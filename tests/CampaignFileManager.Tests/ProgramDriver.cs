@@ -116,7 +116,9 @@ public class ProgramDriver : IDisposable
                 lock (Answers) foreach (KeyValuePair<string, Action<Form>> Entry in Answers)
                     if (Dialog.Text.StartsWith(Entry.Key)) Answer = Entry.Value;
                 Thread.Sleep(100);
-                Dialog.BeginInvoke(new MethodInvoker(delegate { Answer(Dialog); }));
+                // a dialog that closed meanwhile needs no answer
+                try { Dialog.BeginInvoke(new MethodInvoker(delegate { Answer(Dialog); })); }
+                catch (InvalidOperationException) { }
             }
         }
     }
