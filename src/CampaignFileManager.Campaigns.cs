@@ -396,7 +396,7 @@ public partial class CampaignFileManager : Form
        }
 
        XFont TitleArial10 = new XFont("Arial", 10);
-       XFont Text8_Arial10 = new XFont("Arial", 10);
+       XFont TextArial10 = new XFont("Arial", 10);
 
        node_size_y = 160;
         
@@ -446,7 +446,7 @@ public partial class CampaignFileManager : Form
        XRect Rect = new XRect(40, 250, 540, 550);
        gfx.DrawRectangle(XBrushes.White, Rect);
 
-       tf.DrawString(showText, Text8_Arial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
+       tf.DrawString(showText, TextArial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
    }
 
     try 
@@ -483,7 +483,7 @@ public partial class CampaignFileManager : Form
        XTextFormatter tf = new XTextFormatter(gfx);
     
        XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyleEx.Bold);
-       XFont Text8_Arial10 = new XFont("Arial", 10);
+       XFont TextArial10 = new XFont("Arial", 10);
        
        node_size_y = 20;
         
@@ -500,7 +500,7 @@ public partial class CampaignFileManager : Form
        XRect Rect = new XRect(40, node_size_y, 540, 750);
        gfx.DrawRectangle(XBrushes.White, Rect);
 
-       tf.DrawString(showText, Text8_Arial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
+       tf.DrawString(showText, TextArial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
        
        ObjPdfDocument.Save(filename);
    }
@@ -523,7 +523,7 @@ public partial class CampaignFileManager : Form
        XTextFormatter tf = new XTextFormatter(gfx);
     
        XFont TitleArialBold10 = new XFont("Arial", 10, XFontStyleEx.Bold);
-       XFont Text8_Arial10 = new XFont("Arial", 10);
+       XFont TextArial10 = new XFont("Arial", 10);
        
        node_size_y = 20;
         
@@ -538,7 +538,7 @@ public partial class CampaignFileManager : Form
        XRect Rect = new XRect(40, node_size_y, 540, 450);
        gfx.DrawRectangle(XBrushes.White, Rect);
 
-       tf.DrawString(showText, Text8_Arial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
+       tf.DrawString(showText, TextArial10, XBrushes.Black, Rect, XStringFormats.TopLeft);
        
        ObjPdfDocument.Save(filename);
    }

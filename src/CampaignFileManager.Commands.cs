@@ -515,16 +515,16 @@ public partial class CampaignFileManager : Form
     private void TimerForThread() //First Thread
     { 
         int    LoopCounter           = 0;
-        int    LoopCounter_10secs   = 30; 
-        int     LoopCounter_9secs    = LoopCounter_10secs - 6; 
+        int    LoopCounter_Timeout   = 30; 
+        int     LoopCounter_Warning    = LoopCounter_Timeout - 6; 
         
         if (CURRENT_COMMAND.Equals("CONNECTING_TO_SERVER"))  
-            LoopCounter_10secs   = 60;
+            LoopCounter_Timeout   = 60;
 
         if (CURRENT_COMMAND.Equals("SEND_MAIL_ITEM") || CURRENT_COMMAND.Equals("SEND_MAIL_ITEM_TO_MAILHOUSE"))
-            LoopCounter_9secs = LoopCounter_10secs - 1;
+            LoopCounter_Warning = LoopCounter_Timeout - 1;
 
-        for (LoopCounter = 0; LoopCounter < LoopCounter_10secs; LoopCounter++)
+        for (LoopCounter = 0; LoopCounter < LoopCounter_Timeout; LoopCounter++)
         {
             if (CURRENT_COMMAND.Equals("ABORT_THREAD") || 
                 CURRENT_COMMAND.Equals("ABORT_THREAD_LOGIN")) //** INTERUPTED BY USER ***
@@ -569,7 +569,7 @@ public partial class CampaignFileManager : Form
                 else
                     LblStatusLine3.Text  = "";
 
-                if (LoopCounter == LoopCounter_9secs)
+                if (LoopCounter == LoopCounter_Warning)
                 {
                     LblStatusLine3.Text  = "Server request is taking too long. You may want to Click on \"Cancel\" then the \"Try Again\" Button.";
                     LblStatusLine3.Refresh();

@@ -451,7 +451,7 @@ public partial class CampaignFileManager:Form
 	  
 //*****************************************************************************//
 
-	void AddressBookCamapign_Delete(string CampiagnName)
+	void AddressBookCampaign_Delete(string CampaignName)
 		{
 			XmlNodeList nodes = ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
 			foreach( XmlNode node in nodes )
@@ -467,14 +467,14 @@ public partial class CampaignFileManager:Form
 	  
 //*****************************************************************************//
 
-	private void Event_AddressBookCamapignDelete(Object source, EventArgs e)
+	private void Event_AddressBookCampaignDelete(Object source, EventArgs e)
 		{ 
 		try 
 			{
 			  DialogResult result = MessageBox.Show( "Are you sure you want to delete this campaign?", "Delete Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 				if ( result == DialogResult.Yes ) 
 					{
-					  AddressBookCamapign_Delete(TxtCampaignName.Text);
+					  AddressBookCampaign_Delete(TxtCampaignName.Text);
 					  Refresh_AddressBook_Tree();
 					  BtnHVMNext.Enabled = true;
 					  BtnHVMBack.Visible = true;
@@ -501,7 +501,7 @@ public partial class CampaignFileManager:Form
 	  
 //*****************************************************************************//
 
-	private void Event_AddressBookCamapignAdd(object source, EventArgs e)
+	private void Event_AddressBookCampaignAdd(object source, EventArgs e)
 		{
 		try 
 			{
@@ -598,7 +598,7 @@ public partial class CampaignFileManager:Form
 	  
 //*****************************************************************************//
 
-	private void Event_AddressBookCamapignCancel(object source, EventArgs e)
+	private void Event_AddressBookCampaignCancel(object source, EventArgs e)
 		{
 		  ADDRESS_BOOK_STATUS_CLEAR(); 
 		  BtnHVMNext.Enabled = true;

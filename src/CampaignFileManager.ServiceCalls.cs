@@ -128,19 +128,19 @@ using PdfSharp.Drawing.Layout;
 
                 ObjXmlDoc.Load(new StringReader(XML_RESULT));
 
-                int INSUFFICIENT_CREDITS = 0;
+                int CREDIT_IN_CENTS = 0;
                 try
                 {
-                    INSUFFICIENT_CREDITS = Int32.Parse(ObjXmlDoc.SelectSingleNode("//document/info/result").InnerText.Trim());
+                    CREDIT_IN_CENTS = Int32.Parse(ObjXmlDoc.SelectSingleNode("//document/info/result").InnerText.Trim());
                 }
                 catch (Exception ace)
                 {
                     MessageBox.Show(ace.Message.ToString());
                     Console.WriteLine(ace.Message.ToString());
                 }
-                if (INSUFFICIENT_CREDITS > 0)
+                if (CREDIT_IN_CENTS > 0)
                 {
-                    STATUS_WRITE("You have $" + FormatDollar(INSUFFICIENT_CREDITS) + " (USD) in your account.", "");
+                    STATUS_WRITE("You have $" + FormatDollar(CREDIT_IN_CENTS) + " (USD) in your account.", "");
                 }
                 else
                 {

@@ -231,7 +231,7 @@ public partial class CampaignFileManager : Form
     // To dispose campaign
     //######################
 
-    // Folder Name
+    // Campaign Name
     private string SELECTED_CAMPAIGN = "";
 
     // Campaign file pack
@@ -600,13 +600,13 @@ public partial class CampaignFileManager : Form
 
         PanelAbout.Controls.Add(LblThisAppContent01);
 
-        Button BtnHVMStep3Send = new Button();
-        BtnHVMStep3Send.Location = new Point(180, 300);
-        BtnHVMStep3Send.Size = new System.Drawing.Size(50, 24);
-        BtnHVMStep3Send.Font = FontArialBold8pt;
-        BtnHVMStep3Send.Click += new EventHandler(this.Event_AboutThisOK);
-        BtnHVMStep3Send.Text = "Ok";
-        PanelAbout.Controls.Add(BtnHVMStep3Send);
+        Button BtnAboutOk = new Button();
+        BtnAboutOk.Location = new Point(180, 300);
+        BtnAboutOk.Size = new System.Drawing.Size(50, 24);
+        BtnAboutOk.Font = FontArialBold8pt;
+        BtnAboutOk.Click += new EventHandler(this.Event_AboutThisOK);
+        BtnAboutOk.Text = "Ok";
+        PanelAbout.Controls.Add(BtnAboutOk);
 
         LblMemory = new Label();
         LblMemory.Location = new Point(10, 340);
@@ -655,7 +655,7 @@ public partial class CampaignFileManager : Form
         BtnAddressBookCampaignDelete.Location = new Point(320, 298);
         BtnAddressBookCampaignDelete.Font = FontArialBold10pt;
         BtnAddressBookCampaignDelete.ForeColor = Color.Red;
-        BtnAddressBookCampaignDelete.Click += new EventHandler(this.Event_AddressBookCamapignDelete);
+        BtnAddressBookCampaignDelete.Click += new EventHandler(this.Event_AddressBookCampaignDelete);
         BtnAddressBookCampaignDelete.Text = "Delete";
         PanelCampaignAdd.Controls.Add(BtnAddressBookCampaignDelete);
 
@@ -665,7 +665,7 @@ public partial class CampaignFileManager : Form
         BtnAddressBookCampaignAdd.Location = new Point(400, 298);
         BtnAddressBookCampaignAdd.Font = FontArialBold10pt;
         BtnAddressBookCampaignAdd.ForeColor = Color.Black;
-        BtnAddressBookCampaignAdd.Click += new EventHandler(this.Event_AddressBookCamapignAdd);
+        BtnAddressBookCampaignAdd.Click += new EventHandler(this.Event_AddressBookCampaignAdd);
         BtnAddressBookCampaignAdd.Text = "Save";
         PanelCampaignAdd.Controls.Add(BtnAddressBookCampaignAdd);
 
@@ -674,7 +674,7 @@ public partial class CampaignFileManager : Form
         BtnAddressBookCampaignCancel.Size = new System.Drawing.Size(100, 24);
         BtnAddressBookCampaignCancel.Location = new Point(510, 298);
         BtnAddressBookCampaignCancel.Font = FontArialBold10pt;
-        BtnAddressBookCampaignCancel.Click += new EventHandler(this.Event_AddressBookCamapignCancel);
+        BtnAddressBookCampaignCancel.Click += new EventHandler(this.Event_AddressBookCampaignCancel);
         BtnAddressBookCampaignCancel.Text = "Cancel";
         PanelCampaignAdd.Controls.Add(BtnAddressBookCampaignCancel);
 
@@ -847,7 +847,7 @@ public partial class CampaignFileManager : Form
         TreeNodeAddressBook.Nodes[2].NodeFont = FontArialBold10pt;
         TreeNodeAddressBook.Nodes[2].ImageIndex = 5;
 
-        int aa = 0;
+        int CampaignIndex = 0;
 
         // campaign templates
         XmlNodeList campaign_profiles = ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
@@ -855,8 +855,8 @@ public partial class CampaignFileManager : Form
         {
             TreeNodeAddressBook.Nodes[1].Nodes.Add(node["name"].InnerText.Trim());
 
-            TreeNodeAddressBook.Nodes[1].Nodes[aa].ImageIndex = 4;
-            aa++;
+            TreeNodeAddressBook.Nodes[1].Nodes[CampaignIndex].ImageIndex = 4;
+            CampaignIndex++;
         }
 
         TreeNodeAddressBook.Expand();
@@ -1676,16 +1676,16 @@ public partial class CampaignFileManager : Form
 
             DirectoryInfo ObjDirInfo2 = new DirectoryInfo(LOCAL_OUTPUT_FOLDER);
             ObjDirInfo2.Refresh();
-            FileInfo[] ListFileInInputFolder = ObjDirInfo2.GetFiles("*.pdf");
+            FileInfo[] ListFileInOutputFolder = ObjDirInfo2.GetFiles("*.pdf");
 
-            for (int i = 0; i < ListFileInInputFolder.Length; i++)
+            for (int i = 0; i < ListFileInOutputFolder.Length; i++)
             {
-                if (ListFileInInputFolder[i].Name.ToString().IndexOf("mailItem.") == 0)
+                if (ListFileInOutputFolder[i].Name.ToString().IndexOf("mailItem.") == 0)
                 {
                     try
                     {
 
-                        File.Delete(LOCAL_OUTPUT_FOLDER + "/" + ListFileInInputFolder[i].Name.ToString());
+                        File.Delete(LOCAL_OUTPUT_FOLDER + "/" + ListFileInOutputFolder[i].Name.ToString());
                     }
 
                     catch (Exception ex)

@@ -9,7 +9,7 @@ using System.Diagnostics;
 
 public class FileEditor
 {
-  TextBox RtfEditor;
+  TextBox TxtEditor;
   Form form;
   Button BtnSave;
   Button BtnCancel;
@@ -28,16 +28,16 @@ public void Show(String FileIndex, String FileName, String FilePlainTextData)
     form.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
     form.Text = "File Editor [ File Index: " + FileIndex + "   Name: " + FileName + " ]";        
         
-    RtfEditor = new System.Windows.Forms.TextBox();
-    RtfEditor.Size = new System.Drawing.Size(780, 320);
-    RtfEditor.Location = new System.Drawing.Point(10, 10);
-    RtfEditor.Font = new System.Drawing.Font("Arial", 10);
-    RtfEditor.Multiline = true;
-    RtfEditor.WordWrap = false;
-    RtfEditor.MaxLength = 10240000; // 10Mb
-    RtfEditor.ScrollBars = System.Windows.Forms.ScrollBars.Both;
-    form.Controls.Add(RtfEditor);
-    RtfEditor.Text = FilePlainTextData;
+    TxtEditor = new System.Windows.Forms.TextBox();
+    TxtEditor.Size = new System.Drawing.Size(780, 320);
+    TxtEditor.Location = new System.Drawing.Point(10, 10);
+    TxtEditor.Font = new System.Drawing.Font("Arial", 10);
+    TxtEditor.Multiline = true;
+    TxtEditor.WordWrap = false;
+    TxtEditor.MaxLength = 10240000; // 10Mb
+    TxtEditor.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+    form.Controls.Add(TxtEditor);
+    TxtEditor.Text = FilePlainTextData;
         
     BtnSave = new System.Windows.Forms.Button();
     BtnSave.Size = new System.Drawing.Size(130, 25);
@@ -62,7 +62,7 @@ public void Show(String FileIndex, String FileName, String FilePlainTextData)
 
 private void Event_Save_Changes(Object source, System.EventArgs e)
     {
-    NewData = RtfEditor.Text;
+    NewData = TxtEditor.Text;
     SaveData = true;
     form.Close();
     }
@@ -96,7 +96,7 @@ public class AboutForm
     {
     }
 
-public void Show(String InputParms)
+public void Show(String MemoryStatus)
     {
     form = new Form();
     form.ClientSize = new System.Drawing.Size(500, 400);
@@ -139,7 +139,7 @@ public void Show(String InputParms)
     RtfData = RtfData + Environment.NewLine + @"\cf2\b\f0\fs18 Visit\b0  \cf1\ul\b http://www.mellaza.com\cf2\ulnone\b0  \cf0\f1\fs16\par";          
     RtfData = RtfData + Environment.NewLine + @"\par"; 
     RtfData = RtfData + Environment.NewLine + @"\par";     
-    RtfData = RtfData + Environment.NewLine + @"\par Software Version Number: " + SOFTWARE_VERSION_NUMBER + "                Memory Usage: " + UpdateMemoryStatus();         
+    RtfData = RtfData + Environment.NewLine + @"\par Software Version Number: " + SOFTWARE_VERSION_NUMBER + "                Memory Usage: " + GetMemoryStatus();         
     RtfData = RtfData + Environment.NewLine + @"}";  
    
     RtfEditor01.Rtf = RtfData;      
@@ -328,7 +328,7 @@ private void Event_VisitWebsite(Object source, System.EventArgs e)
     System.Diagnostics.Process.Start("http://www.mellaza.com");                                 
     }
     
-private string UpdateMemoryStatus()
+private string GetMemoryStatus()
     {
     System.Diagnostics.Process currentProcess = System.Diagnostics.Process.GetCurrentProcess();
     long memory = currentProcess.WorkingSet64;

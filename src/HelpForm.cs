@@ -12,7 +12,7 @@ public class HelpForm
     {
     }
 
-public void Show(String InputParms)
+public void Show(String MemoryStatus)
     {
     form = new Form();
     form.ClientSize = new System.Drawing.Size(500, 400);
@@ -40,7 +40,7 @@ public void Show(String InputParms)
         "<CURRENT_DATE> is replaced by today's date.",
         "<INSERT_START>IMAGE,x,y,path;TEXT,font,size,x,y,width,height,text<INSERT_END> at the end of the text places images and text on the letter, objects separated by \";\".",
         "",
-        "Memory Usage: " + InputParms });
+        "Memory Usage: " + MemoryStatus });
     form.Controls.Add(TxtHelp);
 
     BtnOk = new System.Windows.Forms.Button();

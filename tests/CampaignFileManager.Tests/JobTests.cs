@@ -230,7 +230,7 @@ public class JobTests
         Driver.Control<TextBox>("TxtCampaignLogo").Text = Logo;
         Driver.Control<TextBox>("TxtCampaignCoverLetterText").Text = Text;
         Driver.Control<CheckBox>("CheckBoxCampaignFullColor").Checked = FullColor;
-        Driver.Call("Event_AddressBookCamapignAdd");
+        Driver.Call("Event_AddressBookCampaignAdd");
     }
 
     [Fact]
@@ -250,12 +250,12 @@ public class JobTests
             Driver.DoubleClickNode("TreeViewAddress", "Spring Sale", "TreeViewAddressDoubleClick");
             Assert.Equal("Spring offers", Driver.Text("TxtCampaignLogo"));
             Driver.Control<TextBox>("TxtCampaignCoverLetterText").Text = "Hello <CUSTOMER_NAME>";
-            Driver.Call("Event_AddressBookCamapignAdd");
+            Driver.Call("Event_AddressBookCampaignAdd");
             Saved.Load(Settings);
             Assert.Equal("Hello <CUSTOMER_NAME>", Saved.SelectSingleNode("//campaignProfile/coverLetterText").InnerText);
 
             Driver.DoubleClickNode("TreeViewAddress", "Spring Sale", "TreeViewAddressDoubleClick");
-            Driver.Call("Event_AddressBookCamapignDelete");
+            Driver.Call("Event_AddressBookCampaignDelete");
             Saved.Load(Settings);
             Assert.Empty(Saved.SelectNodes("//campaignProfile"));
             Assert.Null(Driver.Node("TreeViewAddress", "Spring Sale"));
