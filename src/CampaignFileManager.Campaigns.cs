@@ -68,7 +68,7 @@ public partial class CampaignFileManager : Form
              PanelCampaignAdd.Visible = true;
           }
           else if(ParentNode.IndexOf(TreeViewAddressHD01_B) > -1) 
-          {  XmlNodeList NodeList = (XmlNodeList)ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
+          {  XmlNodeList NodeList = ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
              foreach(XmlNode Node1 in NodeList) 
              {  if(TreeViewAddress.SelectedNode.Text.Equals(Node1["name"].InnerText.Trim())) 
                 {  TxtAddressMessage.Text = Node1["coverLetterText"].InnerText.Trim();
@@ -203,7 +203,7 @@ public partial class CampaignFileManager : Form
  private string CreateMailItem() 
  {  string MailItemID = System.Guid.NewGuid().ToString();
 	
-    XmlNodeList NodeList = (XmlNodeList)ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
+    XmlNodeList NodeList = ObjXmlDocSettings.SelectNodes("//mailItem/campaignProfile");
     foreach(XmlNode Node1 in NodeList) 
     {  if(SELECTED_CAMPAIGN.Equals(Node1["name"].InnerText.Trim())) 
        {  PDF_LOGO_FILENAME = Node1["logo"].InnerText.Trim();
@@ -318,9 +318,7 @@ public partial class CampaignFileManager : Form
                 for(int CtryIndex = 0;CtryIndex < CountryList.Length;CtryIndex ++) 
                 {  string[] CountryArray = CountryList[CtryIndex].Split(',');
                    if(CountryArray[0].Equals(ObjDataRow["Country"].ToString())) 
-                   {  CountryArray = CountryList[CtryIndex].Split(',');
-                      
-                      DefaultCode = CountryArray[1];
+                   {  DefaultCode = CountryArray[1];
                       break;
                    }
                 }

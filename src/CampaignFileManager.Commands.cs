@@ -306,8 +306,8 @@ public partial class CampaignFileManager : Form
 
     private void Event_MenuHelp(object source, EventArgs e)
     {
-        HelpForm aboutForm = new HelpForm();
-        aboutForm.Show(GetMemoryStatus());
+        HelpForm helpForm = new HelpForm();
+        helpForm.Show(GetMemoryStatus());
     }
 
 
@@ -339,9 +339,8 @@ public partial class CampaignFileManager : Form
 
     public bool IsValidEmail(string emailaddress)
     {
-        string ls_email = emailaddress;
         Regex re = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
-        Match ma_email = re.Match(ls_email);
+        Match ma_email = re.Match(emailaddress);
 
         if (ma_email.Success)
             return true;
@@ -374,7 +373,7 @@ public partial class CampaignFileManager : Form
         {
             try
             {
-                DirectoryInfo di = Directory.CreateDirectory(LOCAL_OUTPUT_FOLDER);
+                Directory.CreateDirectory(LOCAL_OUTPUT_FOLDER);
             }
             catch (Exception ex)
             {

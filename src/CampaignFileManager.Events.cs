@@ -122,7 +122,6 @@ public partial class CampaignFileManager:Form
 
 				   if (CAMPAIGN_TYPE.Equals("LETTER")) 
 					  	{
-						  Countries extra = new Countries();
 
 				 			ObjObvibexMailItem.SetName(PDF_ADDRESS_NAME);
 							ObjObvibexMailItem.SetAddressLine1(PDF_ADDRESS_LINE1);
@@ -777,7 +776,7 @@ public partial class CampaignFileManager:Form
 
 	private void Event_SignIn_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			if ( (int)e.KeyChar == 13 ) 
+			if ( e.KeyChar == (char)Keys.Enter ) 
 			  { 
 			   ProcessEventSaveSettings();
 				}

@@ -57,7 +57,7 @@ public void Show(String FileIndex, String FileName, String FilePlainTextData)
     BtnCancel.Text = "Close";
     form.Controls.Add(BtnCancel);
 
-    DialogResult result = form.ShowDialog();
+    form.ShowDialog();
     }
 
 private void Event_Save_Changes(Object source, System.EventArgs e)
@@ -301,7 +301,7 @@ public void Show(String MemoryStatus)
     BtnOk.Text = "Ok";
     form.Controls.Add(BtnOk);
        
-    DialogResult result = form.ShowDialog();
+    form.ShowDialog();
     }
     
 private void Event_ChangeLogo(Object source, System.EventArgs e)

@@ -52,7 +52,7 @@ public void Show(String MemoryStatus)
     BtnOk.Text = "Ok";
     form.Controls.Add(BtnOk);
 
-    DialogResult result = form.ShowDialog();
+    form.ShowDialog();
     }
 
 private void Event_Ok(Object source, System.EventArgs e)

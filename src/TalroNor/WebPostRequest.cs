@@ -31,7 +31,7 @@ namespace TalroNor
             try
             {
                 byte[] Data = Encoding.UTF8.GetBytes(PostData.ToString());
-                HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(Url);
+                WebRequest Request = WebRequest.Create(Url);
                 Request.Method = "POST";
                 Request.ContentType = "application/x-www-form-urlencoded";
                 Request.ContentLength = Data.Length;
