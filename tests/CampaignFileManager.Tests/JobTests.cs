@@ -6,11 +6,11 @@ using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, each through the program as a user runs it
+// One test for each job of the program, each run through the program as a user runs it
 public class JobTests
 {
     [Fact]
-    public void Job01_Start()
+    public void Start()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -28,7 +28,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_SignInWithEmailAndPassword()
+    public void SignInWithEmailAndPassword()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -44,7 +44,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_SignInWithUserIdAndKey()
+    public void SignInWithUserIdAndKey()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -69,7 +69,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_BrowseFolder()
+    public void BrowseFolder()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -87,7 +87,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_UploadFile()
+    public void UploadFile()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -111,7 +111,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_PublishToWebsite()
+    public void PublishToWebsite()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -138,7 +138,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_DownloadAndOpenFile()
+    public void DownloadAndOpenFile()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_EditTextFile()
+    public void EditTextFile()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -180,7 +180,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_DeleteFile()
+    public void DeleteFile()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -198,7 +198,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_CreateAndDeleteFolders()
+    public void CreateAndDeleteFolders()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -234,7 +234,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_CampaignProfiles()
+    public void CampaignProfiles()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -277,7 +277,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_AddressBook()
+    public void AddressBook()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -342,7 +342,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_ReviewAndPreviewCampaign()
+    public void ReviewAndPreviewCampaign()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -358,7 +358,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_SendCampaign()
+    public void SendCampaign()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -383,7 +383,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_Credits()
+    public void Credits()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -398,7 +398,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_AboutAndHelp()
+    public void AboutAndHelp()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -426,7 +426,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_StatusBar()
+    public void StatusBar()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
@@ -452,7 +452,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_Exit()
+    public void Exit()
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
