@@ -515,10 +515,10 @@ public partial class CampaignFileManager : Form
     { 
         int    LoopCounter           = 0;
         int    LoopCounter_Timeout   = 30; 
-        int     LoopCounter_Warning    = LoopCounter_Timeout - 6; 
         
         if (CURRENT_COMMAND.Equals("CONNECTING_TO_SERVER"))  
             LoopCounter_Timeout   = 60;
+        int     LoopCounter_Warning    = LoopCounter_Timeout - 6; 
 
         if (CURRENT_COMMAND.Equals("SEND_MAIL_ITEM") || CURRENT_COMMAND.Equals("SEND_MAIL_ITEM_TO_MAILHOUSE"))
             LoopCounter_Warning = LoopCounter_Timeout - 1;
@@ -603,6 +603,8 @@ public partial class CampaignFileManager : Form
         BtnFileUpload.Enabled           = true; 
         THREAD_REQUEST_COMPLETE         = true;
         THREAD_EXECUTE_COUNT            = 0;
+        if (Thread.CurrentThread == Thread_Timer) // the timer ends the request before itself
+            Thread_ServerRequest.Abort();
         Thread_Timer.Abort();
         Thread_ServerRequest.Abort();
     }
@@ -769,7 +771,7 @@ If you are using a public computer don't forget to delete the files in the outpu
 
         try
         {
-           Thread_ServerRequest.Abort();
+           if(result == DialogResult.OK) Thread_ServerRequest.Abort(); // Cancel keeps the request running
         }
         catch (Exception ex)
         {
@@ -778,7 +780,7 @@ If you are using a public computer don't forget to delete the files in the outpu
         
         try
         {
-            Thread_Timer.Abort();
+            if(result == DialogResult.OK) Thread_Timer.Abort();
         }
         catch (Exception ex)
         {
@@ -794,7 +796,14 @@ If you are using a public computer don't forget to delete the files in the outpu
             if(DELETE_OUTPUT_FOLDER_ON_EXIT.Equals("true"))
             {
                 //Delete local output directory + files.
-                System.IO.Directory.Delete(LOCAL_OUTPUT_FOLDER, true);
+                try
+                {
+                    System.IO.Directory.Delete(LOCAL_OUTPUT_FOLDER, true);
+                }
+                catch (Exception ex) // a file in it is still open: the window closes all the same
+                {
+                    Console.WriteLine(ex.Message.ToString());
+                }
             }
         }
         

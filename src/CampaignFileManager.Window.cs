@@ -319,8 +319,10 @@ public partial class CampaignFileManager : Form
             Graphics gr = Graphics.FromImage(bitmap);
             gr.DrawImage(image, 0, 0, 16, 16);
             this.Icon = Icon.FromHandle(bitmap.GetHicon());
+            gr.Dispose();
             bitmap.Dispose();
             image.Dispose();
+            stream.Dispose();
 
         }
         catch (Exception ex)

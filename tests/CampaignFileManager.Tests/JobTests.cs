@@ -163,9 +163,12 @@ public class JobTests
             Driver.StartSignedIn();
             Driver.OpenFolder("home");
             Driver.SelectRow("DataGridFiles", 0);
+            bool RequestEnded = false;
             Driver.Answer("File Editor", Editor =>
             {
                 System.Threading.Thread.Sleep(1500);
+                // the request that brought the file ends while the editor is open
+                RequestEnded = System.Threading.SpinWait.SpinUntil(() => !Driver.Get<System.Threading.Thread>("Thread_ServerRequest").IsAlive, 2000);
                 Editor.Controls.OfType<TextBox>().Single().Text = "buy bread";
                 Editor.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
             });
@@ -176,6 +179,7 @@ public class JobTests
             Assert.Equal("todo.txt successfully uploaded to Server in Folder:home File Index: " + Id, Driver.Status1);
             Assert.Equal("buy bread", File.ReadAllText(Path.Combine(Driver.DataFolder, "user@mail.example", "files", Id)));
             Assert.Single(Driver.State().SelectNodes("//files/file"));
+            Assert.True(RequestEnded);
         }
     }
 
@@ -431,7 +435,18 @@ public class JobTests
         using (ProgramDriver Driver = new ProgramDriver())
         {
             Driver.Seed("home", "a.txt", "text/plain", new byte[] { 65 });
-            Driver.StartSignedIn();
+            Driver.Start();
+            Driver.StopService();
+            // a sign-in has 60 s: no "taking too long" at 30 s
+            Driver.Control<TextBox>("TxtUserEmail").Text = "user@mail.example";
+            Driver.Control<TextBox>("TxtUserPassword").Text = "secret";
+            Driver.Call("Event_SaveSettings");
+            DateTime End = DateTime.Now.AddSeconds(30);
+            while (DateTime.Now < End && !Driver.Text("LblStatusLine3").Contains("taking too long")) Driver.Pump(100);
+            Assert.DoesNotContain("taking too long", Driver.Text("LblStatusLine3"));
+            Driver.Call("Event_CancelCommand");
+            Driver.StartService();
+            Driver.SignIn("user@mail.example", "secret");
             Driver.StopService();
             Driver.ShowTab("Files");
             Driver.Control<TreeView>("TreeViewFiles").SelectedNode = Driver.Node("TreeViewFiles", "home");
@@ -456,10 +471,17 @@ public class JobTests
     {
         using (ProgramDriver Driver = new ProgramDriver())
         {
-            Driver.Start();
+            Driver.StartSignedIn();
+            Driver.StopService();
+            Driver.Call("Event_ExecuteCommand");
+            Driver.Pump(500);
             Driver.Close(DialogResult.Cancel);
             Assert.True(Driver.SawDialog("Are you sure you want to exit?"));
             Assert.False(Driver.Form.IsDisposed);
+            // the request goes on, to its end
+            Assert.True(Driver.Get<System.Threading.Thread>("Thread_Timer").IsAlive);
+            Driver.Call("Event_CancelCommand");
+            Driver.StartService();
             Driver.EditSettings("//deleteOutputFolderOnExit", "true");
             Driver.Restart();
             Assert.True(Directory.Exists(Path.Combine(Driver.WorkFolder, "output")));
