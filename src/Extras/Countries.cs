@@ -59,7 +59,7 @@ namespace Extras
             CountryArr[49] = "co,57,Colombia";
             CountryArr[50] = "km,269,Comoros";
             CountryArr[51] = "cg,242,Congo";
-            CountryArr[52] = "cd,242,Congo";
+            CountryArr[52] = "cd,243,Congo Democratic Republic of";
             CountryArr[53] = "ck,682,Cook Islands";
             CountryArr[54] = "cr,506,Costa Rica";
             CountryArr[55] = "ci,0,Cote D ivoire";
@@ -99,7 +99,7 @@ namespace Extras
             CountryArr[89] = "gu,1671,Guam";
             CountryArr[90] = "gt,502,Guatemala";
             CountryArr[91] = "gg,44,Guernsey";
-            CountryArr[92] = "gn,240,Guinea";
+            CountryArr[92] = "gn,224,Guinea";
             CountryArr[93] = "gw,0,Guinea-Bissau";
             CountryArr[94] = "gy,592,Guyana";
             CountryArr[95] = "ht,509,Haiti";
@@ -195,9 +195,9 @@ namespace Extras
             CountryArr[185]= "sh,0,Saint Helena";
             CountryArr[186]= "kn,0,Saint Kitts And Nevis";
             CountryArr[187]= "lc,0,Saint Lucia";
-            CountryArr[188]= "xx,0,Saint Pierre And Miquelon";
+            CountryArr[188]= "pm,0,Saint Pierre And Miquelon";
             CountryArr[189]= "vc,0,Saint Vincent And The Grenadines";
-            CountryArr[190]= "ws,1684,Samoa";
+            CountryArr[190]= "ws,685,Samoa";
             CountryArr[191]= "sm,378,San Marino";
             CountryArr[192]= "st,0,Sao Tome And Principe";
             CountryArr[193]= "sa,966,Saudi Arabia";

@@ -262,6 +262,30 @@ public class RuleTests
     }
 
     [Fact]
+    public void CountryNamesAndDialCodes()
+    {
+        using (ProgramDriver Driver = new ProgramDriver())
+        {
+            foreach (string Country in new[] { "gn", "ws", "cd", "pm" })
+                Driver.Api().AddressBookAdd("", "contact " + Country, "1 main st", "", "town", "st", "1000", Country, "", Country == "pm" ? "" : "612345678");
+            Driver.StartSignedIn();
+            Driver.ShowTab("Campaigns");
+            Driver.Call("Event_AddressBookGetData");
+            Driver.Wait();
+            Driver.Call("Event_AddressBookSelectAll");
+            Func<string, string, string[]> Create = (Type, Field) =>
+            {
+                Driver.Set("CAMPAIGN_TYPE", Type);
+                XmlDocument Item = new XmlDocument();
+                Item.Load(Driver.Output("mailItem." + Driver.Call("CreateMailItem") + ".xml"));
+                return Item.SelectNodes("//mailItem/" + Field).Cast<XmlNode>().Select(n => n.InnerText).ToArray();
+            };
+            Assert.Equal(new[] { "Guinea", "Samoa", "Congo Democratic Republic of", "Saint Pierre And Miquelon" }, Create("LETTER", "country"));
+            Assert.Equal(new[] { "224612345678", "685612345678", "243612345678", "" }, Create("SMS", "mobile"));
+        }
+    }
+
+    [Fact]
     public void Formatting()
     {
         object Program = FormatterServices.GetUninitializedObject(typeof(CampaignFileManager));
