@@ -53,6 +53,9 @@ public void Show(String MemoryStatus)
     form.Controls.Add(BtnOk);
 
     form.ShowDialog();
+    TxtHelp.Font.Dispose();
+    BtnOk.Font.Dispose();
+    form.Dispose();
     }
 
 private void Event_Ok(Object source, System.EventArgs e)

@@ -422,8 +422,11 @@ public class JobTests
             Driver.Call("Event_MenuAboutThisApp");
             Assert.Equal(new[] { "About", "Letter Mailing Costs and Delivery Times", "Email and SMS", "Branding" }, Tabs);
             Assert.True(Driver.SawDialog("You will need to restart this Program"));
+            Form Help = null;
+            Driver.Answer("Help", Dialog => { Help = Dialog; Dialog.DialogResult = DialogResult.Yes; });
             Driver.Call("Event_MenuHelp");
             Assert.True(Driver.SawDialog("Help: "));
+            Assert.True(Help.IsDisposed);
             Driver.Restart();
             Assert.Equal(44, Driver.Control<PictureBox>("PictureBoxLogo").Image.Width);
         }
