@@ -292,4 +292,13 @@ public class ProgramDriver : IDisposable
     }
 
     public string Output(string Name) { return Path.Combine(WorkFolder, "output", Name); }
+
+    // The mail item that CreateMailItem writes to output/ for the ticked contacts, as a campaign of Type
+    public XmlDocument MailItem(string Type)
+    {
+        Set("CAMPAIGN_TYPE", Type);
+        XmlDocument Item = new XmlDocument();
+        Item.Load(Output("mailItem." + Call("CreateMailItem") + ".xml"));
+        return Item;
+    }
 }

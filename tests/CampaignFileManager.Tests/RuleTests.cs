@@ -226,18 +226,11 @@ public class RuleTests
             Driver.Call("Event_AddressBookSelectAll");
             Driver.Control<TextBox>("TxtAddressMessage").Text = new string('x', 200);
 
-            Func<string, XmlDocument> Create = Type =>
-            {
-                Driver.Set("CAMPAIGN_TYPE", Type);
-                XmlDocument Item = new XmlDocument();
-                Item.Load(Driver.Output("mailItem." + Driver.Call("CreateMailItem") + ".xml"));
-                return Item;
-            };
-            XmlDocument Letter = Create("LETTER");
+            XmlDocument Letter = Driver.MailItem("LETTER");
             Assert.Equal(new[] { "READY_FOR_SENDING", "MISSING_ADDRESS_DETAILS" }, Letter.SelectNodes("//mailItem/status").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("True", Letter.SelectSingleNode("//mailItem/testingMode").InnerText);
             Assert.Equal("Test Person & Co", Letter.SelectSingleNode("//mailItem/name").InnerText);
-            XmlDocument Sms = Create("SMS");
+            XmlDocument Sms = Driver.MailItem("SMS");
             Assert.Equal(new[] { "READY_FOR_SENDING", "MISSING_PHONE_NO" }, Sms.SelectNodes("//mailItem/status").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("61412345678", Sms.SelectSingleNode("//mailItem/mobile").InnerText);
 
@@ -257,7 +250,7 @@ public class RuleTests
             Assert.Equal("nophone@example.com", Driver.State().SelectSingleNode("//outbox/email/ToEmail").InnerText);
             Assert.Equal("[ From: user@mail.example ] (no subject)", Driver.State().SelectSingleNode("//outbox/email/EmailSubject").InnerText);
             Driver.Set("PDF_LOGO_FILENAME", "News & tips");
-            Assert.Equal("News & tips", Create("EMAIL").SelectSingleNode("//mailItem/subject").InnerText);
+            Assert.Equal("News & tips", Driver.MailItem("EMAIL").SelectSingleNode("//mailItem/subject").InnerText);
         }
     }
 
@@ -273,15 +266,8 @@ public class RuleTests
             Driver.Call("Event_AddressBookGetData");
             Driver.Wait();
             Driver.Call("Event_AddressBookSelectAll");
-            Func<string, string, string[]> Create = (Type, Field) =>
-            {
-                Driver.Set("CAMPAIGN_TYPE", Type);
-                XmlDocument Item = new XmlDocument();
-                Item.Load(Driver.Output("mailItem." + Driver.Call("CreateMailItem") + ".xml"));
-                return Item.SelectNodes("//mailItem/" + Field).Cast<XmlNode>().Select(n => n.InnerText).ToArray();
-            };
-            Assert.Equal(new[] { "Guinea", "Samoa", "Congo Democratic Republic of", "Saint Pierre And Miquelon" }, Create("LETTER", "country"));
-            Assert.Equal(new[] { "224612345678", "685612345678", "243612345678", "" }, Create("SMS", "mobile"));
+            Assert.Equal(new[] { "Guinea", "Samoa", "Congo Democratic Republic of", "Saint Pierre And Miquelon" }, Driver.MailItem("LETTER").SelectNodes("//mailItem/country").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal(new[] { "224612345678", "685612345678", "243612345678", "" }, Driver.MailItem("SMS").SelectNodes("//mailItem/mobile").Cast<XmlNode>().Select(n => n.InnerText));
         }
     }
 
