@@ -105,7 +105,7 @@ using PdfSharp.Drawing.Layout;
             if (InvokeRequired) { Invoke(new MethodInvoker(OK_AddressBookDelete)); return; }
             if (!XML_RESULT_ERROR)
             {
-                DataGridViewAddressBook.Rows.RemoveAt(DataGridViewAddressBook.CurrentRow.Index);
+                DataTableAddressBook.Rows.Remove(((DataRowView)DataGridViewAddressBook.CurrentRow.DataBoundItem).Row);
                 ADDRESS_BOOK_INDEX = "";
                 STATUS_WRITE("Entry successfully deleted.", "");
 
@@ -481,7 +481,7 @@ using PdfSharp.Drawing.Layout;
             if (InvokeRequired) { Invoke(new MethodInvoker(OK_DeleteFile)); return; }
             if (!XML_RESULT_ERROR)
             {
-                DataGridFiles.Rows.RemoveAt(DataGridFiles.CurrentRow.Index);
+                DataTableFiles.Rows.Remove(((DataRowView)DataGridFiles.CurrentRow.DataBoundItem).Row);
                 FILE_INDEX = "";
                 STATUS_WRITE("File successfully deleted.", "");
                 if (XML_RESULT_PRINT)

@@ -189,6 +189,7 @@ public class JobTests
         using (ProgramDriver Driver = new ProgramDriver())
         {
             Driver.Seed("home", "old.txt", "text/plain", new byte[] { 65 });
+            Driver.Seed("home", "new.txt", "text/plain", new byte[] { 66 });
             Driver.StartSignedIn();
             Driver.OpenFolder("home");
             Driver.SelectRow("DataGridFiles", 0);
@@ -196,8 +197,8 @@ public class JobTests
             Driver.Wait();
             Assert.True(Driver.SawDialog("Are you sure you want to delete File: old.txt?"));
             Assert.Equal("File successfully deleted.", Driver.Status1);
-            Assert.Empty(Driver.Control<DataGridView>("DataGridFiles").Rows);
-            Assert.Empty(Driver.State().SelectNodes("//files/file"));
+            Assert.Equal(new[] { "new.txt" }, Driver.Column("DataGridFiles", "File Name"));
+            Assert.Equal(new[] { "new.txt" }, Driver.State().SelectNodes("//files/file/name").Cast<XmlNode>().Select(n => n.InnerText));
         }
     }
 
@@ -315,11 +316,14 @@ public class JobTests
             Driver.Call("Event_AddressBookSelectAll");
             Assert.Equal(new[] { "False" }, Driver.Column("DataGridViewAddressBook", "Sel"));
 
+            Driver.Api().AddressBookAdd("", "john smith", "1 main st", "", "springfield", "il", "62701", "us", "john@example.com", "5551234");
+            Driver.Call("Event_AddressBookGetData");
+            Driver.Wait();
             Driver.SelectRow("DataGridViewAddressBook", 0);
             Driver.Call("Event_DeleteAddressBookEntry");
             Driver.Wait();
-            Assert.Empty(Driver.Control<DataGridView>("DataGridViewAddressBook").Rows);
-            Assert.Empty(Driver.State().SelectNodes("//addressBook/address"));
+            Assert.Equal(new[] { "John Smith" }, Driver.Column("DataGridViewAddressBook", "Name"));
+            Assert.Equal(new[] { "john smith" }, Driver.State().SelectNodes("//addressBook/address/name").Cast<XmlNode>().Select(n => n.InnerText));
         }
     }
 
