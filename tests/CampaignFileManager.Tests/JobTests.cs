@@ -332,10 +332,7 @@ public class JobTests
     {
         Driver.Api().AddressBookAdd("", "mary major", "", "", "", "", "", "us", "mary@example.com", "5550001");
         Driver.Api().AddressBookAdd("", "john smith", "1 main st", "", "springfield", "il", "62701", "us", "john@example.com", "5551234");
-        Driver.ShowTab("Campaigns");
-        Driver.Call("Event_AddressBookGetData");
-        Driver.Wait();
-        Driver.Call("Event_AddressBookSelectAll");
+        Driver.TickContacts();
     }
 
     // Signed in, a letter campaign (after a color one whose name it holds) and the two contacts ticked, Next: the Review

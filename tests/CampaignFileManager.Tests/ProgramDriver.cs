@@ -277,6 +277,15 @@ public class ProgramDriver : IDisposable
         DoubleClickNode("TreeViewFiles", Folder, "TreeViewDoubleClick");
     }
 
+    // Campaigns tab, "Get Data from Server", then "Select All"
+    public void TickContacts()
+    {
+        ShowTab("Campaigns");
+        Call("Event_AddressBookGetData");
+        Wait();
+        Call("Event_AddressBookSelectAll");
+    }
+
     public void SelectRow(string Grid, int Row)
     {
         DataGridView View = Control<DataGridView>(Grid);

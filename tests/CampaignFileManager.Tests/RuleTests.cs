@@ -220,10 +220,7 @@ public class RuleTests
             Driver.Api().AddressBookAdd("", "test person & co", "1 main st", "", "perth", "wa", "6000", "au", "", "0412345678");
             Driver.Api().AddressBookAdd("", "no phone", "", "", "", "", "", "us", "nophone@example.com", "");
             Driver.StartSignedIn();
-            Driver.ShowTab("Campaigns");
-            Driver.Call("Event_AddressBookGetData");
-            Driver.Wait();
-            Driver.Call("Event_AddressBookSelectAll");
+            Driver.TickContacts();
             Driver.Control<TextBox>("TxtAddressMessage").Text = new string('x', 200);
 
             XmlDocument Letter = Driver.MailItem("LETTER");
@@ -262,10 +259,7 @@ public class RuleTests
             foreach (string Country in new[] { "gn", "ws", "cd", "pm" })
                 Driver.Api().AddressBookAdd("", "contact " + Country, "1 main st", "", "town", "st", "1000", Country, "", Country == "pm" ? "" : "612345678");
             Driver.StartSignedIn();
-            Driver.ShowTab("Campaigns");
-            Driver.Call("Event_AddressBookGetData");
-            Driver.Wait();
-            Driver.Call("Event_AddressBookSelectAll");
+            Driver.TickContacts();
             Assert.Equal(new[] { "Guinea", "Samoa", "Congo Democratic Republic of", "Saint Pierre And Miquelon" }, Driver.MailItem("LETTER").SelectNodes("//mailItem/country").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal(new[] { "224612345678", "685612345678", "243612345678", "" }, Driver.MailItem("SMS").SelectNodes("//mailItem/mobile").Cast<XmlNode>().Select(n => n.InnerText));
         }
